@@ -185,9 +185,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Finds a .shader file in the program's output folder whose text declares Shader "name".
-        /// </summary>
+        // A .shader file in the program's output folder whose text declares Shader "name", else null.
         public static Shader Find(string name)
         {
             var declaration = new Regex("^\\s*Shader\\s+\"" + Regex.Escape(name) + "\"", RegexOptions.Multiline);
@@ -251,9 +249,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        /// <summary>
-        /// The renderer is not rebuilt: the last blit is kept for a caller to read. Pass -1 means all passes.
-        /// </summary>
+        // The renderer is not rebuilt: the last blit is kept for a caller to read; pass -1 is all passes.
         public static (Texture source, RenderTexture destination, Material material, int pass) LastBlit { get; private set; }
 
         public static void Blit(Texture source, RenderTexture dest, Material mat = null, int pass = -1) =>
