@@ -150,14 +150,15 @@ namespace BraroNia.Fair
         }
         
         /// <summary>
-        /// Reports a change if either width or height differs from lastResolution; the refresh rate
-        /// is ignored.
+        /// Reports a change if either width or height differs from lastResolution, then records res
+        /// as lastResolution; the refresh rate is ignored.
         /// </summary>
         public bool isResolutionDirty(Resolution res)
         {
             bool dirty = false;
             dirty |= (lastResolution.width != res.width);
             dirty |= (lastResolution.height != res.height);
+            lastResolution = res;
             return dirty;
         }
     }
