@@ -28,10 +28,7 @@ namespace BraroNia.Fair
         private static readonly int Amount = Shader.PropertyToID("_Amount");
         private static readonly int Samples = Shader.PropertyToID("_Samples");
         private static readonly int SpectralLut = Shader.PropertyToID("_SpectralLut");
-        /// <summary>
-        /// Named Mode1 because Mode is already the enum type in this class.
-        /// </summary>
-        private static readonly int Mode1 = Shader.PropertyToID("_Mode");
+        private static readonly int ModeId = Shader.PropertyToID("_Mode");
         private static readonly int Direction = Shader.PropertyToID("_Direction");
         
         public FilterType filterType = FilterType.Equation;
@@ -57,7 +54,7 @@ namespace BraroNia.Fair
                 GetMaterial.SetInt(Samples, samples);
                 // The shader gets the enum position, so reordering or inserting Mode members
                 // changes what it receives.
-                GetMaterial.SetInt(Mode1, (int) mode);
+                GetMaterial.SetInt(ModeId, (int) mode);
                 GetMaterial.SetVector(Direction, direction);
                 // The USE_TEXTURE keyword selects the lookup texture path. When it is off, the
                 // spectrum is computed from a formula and spectralLut is ignored.
