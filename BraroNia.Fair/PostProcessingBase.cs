@@ -69,8 +69,8 @@ namespace BraroNia.Fair
         /// </summary>
         protected void FrustumCornersMatrix()
         {
-            float scaleAngle = GetCamera.fieldOfView;
-            float scaleValue = GetCamera.nearClipPlane;
+            float fieldOfView = GetCamera.fieldOfView;
+            float nearClipPlane = GetCamera.nearClipPlane;
             float aspectRatio = GetCamera.aspect;
             Vector3 offsetDir = GetCamera.transform.forward;
             Vector3 offsetPos = GetCamera.transform.position;
@@ -94,10 +94,10 @@ namespace BraroNia.Fair
                 
                 // Origins sit on the near plane, shifted forward by nearClipPlane from the camera
                 // position.
-                frustumOrigin.SetRow(0, offsetPos + v0 + offsetDir * scaleValue);
-                frustumOrigin.SetRow(1, offsetPos + v1 + offsetDir * scaleValue);
-                frustumOrigin.SetRow(2, offsetPos + v2 + offsetDir * scaleValue);
-                frustumOrigin.SetRow(3, offsetPos + v3 + offsetDir * scaleValue);
+                frustumOrigin.SetRow(0, offsetPos + v0 + offsetDir * nearClipPlane);
+                frustumOrigin.SetRow(1, offsetPos + v1 + offsetDir * nearClipPlane);
+                frustumOrigin.SetRow(2, offsetPos + v2 + offsetDir * nearClipPlane);
+                frustumOrigin.SetRow(3, offsetPos + v3 + offsetDir * nearClipPlane);
                 
                 frustumDirection.SetRow(0, offsetDir);
                 frustumDirection.SetRow(1, offsetDir);
@@ -108,14 +108,14 @@ namespace BraroNia.Fair
             {
                 // Half the near-plane height: fov 60 and near 0.3 give tan(30°) * 0.3 ≈ 0.173;
                 // with aspect 16/9 the half width is ≈ 0.308.
-                float fHeight = Mathf.Tan(scaleAngle * 0.5f * Mathf.Deg2Rad) * scaleValue;
+                float halfHeight = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * nearClipPlane;
 
-                var up = fHeight * this.transform.up;
-                var right = fHeight * this.transform.right * aspectRatio;
+                var up = halfHeight * this.transform.up;
+                var right = halfHeight * this.transform.right * aspectRatio;
                 
                 // From here offsetDir is the camera-to-near-plane vector rather than a unit
                 // direction, so the corner vectors start from the near plane.
-                offsetDir = this.transform.forward * scaleValue;
+                offsetDir = this.transform.forward * nearClipPlane;
 
                 var v0 = offsetDir - right - up;
                 var v1 = offsetDir - right + up;
